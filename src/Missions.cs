@@ -58,9 +58,6 @@ public class Missions : MonoBehaviour
 		prevScore = PlayerPrefs.GetInt("TotalScore");
 		scoretext.text = prevScore.ToString();
 		joystickEnable = true;
-		// This copies timeRemaining before any mission branch sets it, so totalTime takes the
-		// field's starting value, not the 200 or 300 chosen below.
-		totalTime = timeRemaining;
 		totalpower = power;
 		totaltargets = targets;
 		levelDecsion = -1;
@@ -91,6 +88,7 @@ public class Missions : MonoBehaviour
 		{
 			setpower[i].SetActive(false);
 		}
+		setpower[0].SetActive(true);
 		for (int i = 0; i < 9; i++)
 		{
 			Canvases[i].enabled = false;
@@ -243,6 +241,7 @@ public class Missions : MonoBehaviour
 			enemy[10].SetActive(true);
 
 		}
+		totalTime = timeRemaining;
 
 	}
 
@@ -337,7 +336,7 @@ public class Missions : MonoBehaviour
 	IEnumerator WaitOneSecond()
 	{
 		yield return new WaitForSeconds(2.5f);
-		lvl1 = lvl1 - 1;
+		lvl1 = 0;
 		Canvases[6].enabled = false;
 	}
 	IEnumerator health()
@@ -607,8 +606,7 @@ public class Missions : MonoBehaviour
 	void OnControllerColliderHit(ControllerColliderHit hit)
 	{
 		// Hits are counted in lvl1, and only the first contact (lvl1 == 1) triggers the attack.
-		// WaitOneSecond decrements lvl1 after 2.5 seconds, though further hits in that window push
-		// it above 1.
+		// WaitOneSecond sets lvl1 back to 0 after 2.5 seconds.
 		if (hit.gameObject.layer == 9)
 		{
 			lvl1 = lvl1 + 1;
@@ -618,7 +616,7 @@ public class Missions : MonoBehaviour
 				german.GetComponent<Animation>().Play("Lion_Attack_Loop");
 				prevScore = prevScore + 50;
 				scorePoints = prevScore;
-				Canvases[4].enabled = true;
+				Canvases[6].enabled = true;
 				StartCoroutine(WaitOneSecond());
 				Debug.Log(lvl1);
 			}

@@ -37,6 +37,7 @@ public class MissionsTests
 	public void TimerCountsDownAndWarnsBetweenFifteenAndTenSeconds()
 	{
 		Host host = Load("M2", 0);
+		Assert.Equal(200, host.missions.totalTime);
 		Assert.StartsWith("Time Left : 15 | score 0 | canvases 2,3 |", host.Run("wait 185"));
 		Assert.StartsWith("Time Left : 10 | score 0 | canvases 3 |", host.Run("wait 5"));
 	}
@@ -45,6 +46,7 @@ public class MissionsTests
 	public void PowerMovesTheHealthBarAndBelowOneSpawnsTheRagdollOnce()
 	{
 		Host host = Load("M2", 0);
+		Assert.Contains("| health 0 |", host.Run("wait 0"));
 		Assert.Contains("| health 1 |", host.Run("power 11"));
 		Assert.Contains("| health 1 |", host.Run("power 5"));
 		string seen = host.Run("power 61");
@@ -60,15 +62,15 @@ public class MissionsTests
 	{
 		Host host = Load("M2", 0);
 		string seen = host.Run("target 1");
-		Assert.Contains("| score 50 | canvases 3,6 | health none | targets 1,2,3 |", seen);
+		Assert.Contains("| score 50 | canvases 3,6 | health 0 | targets 1,2,3 |", seen);
 		Assert.Contains("| camera cam2 | joysticks off | player plays none | german plays jumpAttack |", seen);
-		Assert.Contains("| score 50 | canvases 3 | health none | targets 1,2,3 |", host.Run("wait 3.4"));
+		Assert.Contains("| score 50 | canvases 3 | health 0 | targets 1,2,3 |", host.Run("wait 3.4"));
 		Assert.Contains("| camera cam | joysticks on |", host.Run("wait 0.1"));
 		// A joystick coroutine starts on each frame of the first cutscene, and the last one ends
 		// 3.4 s after the first.
 		host.Run("wait 3.5");
 		seen = host.Run("target 1");
-		Assert.Contains("| score 100 | canvases 3,6 | health none | targets 2,3 |", seen);
+		Assert.Contains("| score 100 | canvases 3,6 | health 0 | targets 2,3 |", seen);
 		Assert.Contains("| camera cam2 | joysticks off |", seen);
 		Assert.Contains("| camera cam | joysticks on |", host.Run("wait 3.5"));
 	}
@@ -105,12 +107,15 @@ public class MissionsTests
 	public void ContactOnLayerNineAttacksAndScores()
 	{
 		Host host = Load("M2", 0);
-		Assert.Contains("| score 0 |", host.Run("hit 3"));
-		Assert.Contains("| german plays none |", host.Run("hit 3"));
-		string seen = host.Run("hit 9");
-		Assert.Contains("| score 50 |", seen);
+		string seen = host.Run("hit 3");
+		Assert.Contains("| score 0 | canvases 3 |", seen);
+		Assert.Contains("| german plays none |", seen);
+		seen = host.Run("hit 9");
+		Assert.Contains("| score 50 | canvases 3,6 |", seen);
 		Assert.Contains("| german plays Lion_Attack_Loop |", seen);
 		Assert.Contains("| score 50 |", host.Run("hit 9"));
+		Assert.Contains("| canvases 3 |", host.Run("wait 2.5"));
+		Assert.Contains("| score 100 | canvases 3,6 |", host.Run("hit 9"));
 	}
 
 	[Fact]
