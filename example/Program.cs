@@ -29,10 +29,6 @@ public class Host
 		{
 			Load(argument);
 		}
-		else if (missions == null)
-		{
-			return "no mission loaded: " + line;
-		}
 		else if (word == "wait" && isSeconds)
 		{
 			Play(seconds);
