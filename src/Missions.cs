@@ -561,24 +561,24 @@ public class Missions : MonoBehaviour
 		{
 			Canvases[2].enabled = false;
 		}
-		// Time running out sets the lose outcome, but a target check below can still overwrite it
-		// in the same frame.
-		if (timeRemaining <= 0)
+		// Time running out with targets left sets the lose outcome, and the target checks below
+		// leave a lost mission lost.
+		if (timeRemaining <= 0 && targets != 0)
 		{
 			levelDecsion = 0;
 		}
 		// M5 and M10 end on a separate completion screen through outcomes 3 and 4, and every other
 		// mission uses outcome 1.
-		if (targets == 0&& MadLevelManager.MadLevel.arguments != "M5" && MadLevelManager.MadLevel.arguments != "M10")
+		if (targets == 0&& levelDecsion != 0 && MadLevelManager.MadLevel.arguments != "M5" && MadLevelManager.MadLevel.arguments != "M10")
 		{
 			levelDecsion = 1;
 			MarkLevelCompleted();
 		}
-		else if (MadLevelManager.MadLevel.arguments == "M5"&& targets == 0)
+		else if (MadLevelManager.MadLevel.arguments == "M5"&& targets == 0 && levelDecsion != 0)
 		{
 			levelDecsion = 3;
 		}
-		else if (MadLevelManager.MadLevel.arguments == "M10"&& targets == 0)
+		else if (MadLevelManager.MadLevel.arguments == "M10"&& targets == 0 && levelDecsion != 0)
 		{
 			levelDecsion = 4;
 		}
