@@ -41,8 +41,8 @@ public class Missions : MonoBehaviour
 	public GameObject joysticks;
 
 
-	private int lvl1 = 0;
-	private int lvl2 = 0, lvl3 = 0, lvl4 = 0, lvl5 = 0, lvl6 = 0, lvl7 = 0, lvl8 = 0, lvl9 = 0;
+	private int contactCount = 0;
+	private int ragdollCount = 0, lvl3 = 0, lvl4 = 0, lvl5 = 0, lvl6 = 0, lvl7 = 0, lvl8 = 0, lvl9 = 0;
 	private int lvl10 = 0, lvl11 = 0, lvl12 = 0, lvl13 = 0, lvl14 = 0, lvl15 = 0, lvl16 = 0, lvl17 = 0;
 	private int lvl18 = 0, lvl19 = 0, lvl20 = 0;
 	public GameObject blodParticles;
@@ -336,7 +336,7 @@ public class Missions : MonoBehaviour
 	IEnumerator WaitOneSecond()
 	{
 		yield return new WaitForSeconds(2.5f);
-		lvl1 = 0;
+		contactCount = 0;
 		Canvases[6].enabled = false;
 	}
 	IEnumerator health()
@@ -499,16 +499,16 @@ public class Missions : MonoBehaviour
 		}
 		
 		
-		// The lvl2 guard spawns the ragdoll only once, even though this check passes on every
-		// frame while power stays below 1.
+		// The ragdollCount guard spawns the ragdoll only once, even though this check passes on
+		// every frame while power stays below 1.
 		if (power < 1)
 		{
 			levelDecsion = 0;
 			german1.SetActive(false);
-			if (lvl2 == 0)
+			if (ragdollCount == 0)
 			{
 				Instantiate(ragdoll, german.transform.position, german.transform.rotation);
-				lvl2 = lvl2 + 1;
+				ragdollCount = ragdollCount + 1;
 			}
 		}
 		
@@ -605,20 +605,20 @@ public class Missions : MonoBehaviour
 	}
 	void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		// Hits are counted in lvl1, and only the first contact (lvl1 == 1) triggers the attack.
-		// WaitOneSecond sets lvl1 back to 0 after 2.5 seconds.
+		// Hits are counted in contactCount, and only the first contact (contactCount == 1) triggers
+		// the attack. WaitOneSecond sets contactCount back to 0 after 2.5 seconds.
 		if (hit.gameObject.layer == 9)
 		{
-			lvl1 = lvl1 + 1;
+			contactCount = contactCount + 1;
 
-			if (lvl1 == 1)
+			if (contactCount == 1)
 			{
 				german.GetComponent<Animation>().Play("Lion_Attack_Loop");
 				prevScore = prevScore + 50;
 				scorePoints = prevScore;
 				Canvases[6].enabled = true;
 				StartCoroutine(WaitOneSecond());
-				Debug.Log(lvl1);
+				Debug.Log(contactCount);
 			}
 		}
 	}
