@@ -314,7 +314,7 @@ public class Missions : MonoBehaviour
 		yield return new WaitForSeconds(2);
 		n = 0;
 	}
-	IEnumerator WaitThreeSeconds()
+	IEnumerator ShowWinScreen()
 	{
 		yield return new WaitForSeconds(4);
 		Canvases[0].enabled = true;
@@ -333,7 +333,7 @@ public class Missions : MonoBehaviour
 		Canvases[4].enabled = true;
 		Time.timeScale = 0;
 	}
-	IEnumerator WaitOneSecond()
+	IEnumerator HideContactPopup()
 	{
 		yield return new WaitForSeconds(2.5f);
 		contactCount = 0;
@@ -355,7 +355,7 @@ public class Missions : MonoBehaviour
 		Canvases[7].enabled = false;
 		
 	}
-	IEnumerator WaitTwoSeconds()
+	IEnumerator ShowLoseScreen()
 	{
 		yield return new WaitForSeconds(3);
 		joysticks.SetActive(false);
@@ -519,7 +519,7 @@ public class Missions : MonoBehaviour
 		if (levelDecsion == 1)
 		{
 			Canvases[0].GetComponent<Canvas>();
-			StartCoroutine(WaitThreeSeconds());
+			StartCoroutine(ShowWinScreen());
 			MarkLevelCompleted();
 		}
 		if (levelDecsion == 3)
@@ -538,7 +538,7 @@ public class Missions : MonoBehaviour
 		if (levelDecsion == 0)
 		{
 			Canvases[1].GetComponent<Canvas>();
-			StartCoroutine(WaitTwoSeconds());
+			StartCoroutine(ShowLoseScreen());
 
 		}
 		if (timeRemaining > 0)
@@ -606,7 +606,7 @@ public class Missions : MonoBehaviour
 	void OnControllerColliderHit(ControllerColliderHit hit)
 	{
 		// Hits are counted in contactCount, and only the first contact (contactCount == 1) triggers
-		// the attack. WaitOneSecond sets contactCount back to 0 after 2.5 seconds.
+		// the attack. HideContactPopup sets contactCount back to 0 after 2.5 seconds.
 		if (hit.gameObject.layer == 9)
 		{
 			contactCount = contactCount + 1;
@@ -617,7 +617,7 @@ public class Missions : MonoBehaviour
 				prevScore = prevScore + 50;
 				scorePoints = prevScore;
 				Canvases[6].enabled = true;
-				StartCoroutine(WaitOneSecond());
+				StartCoroutine(HideContactPopup());
 				Debug.Log(contactCount);
 			}
 		}
